@@ -24,6 +24,7 @@ namespace DORLATO.Utils.Log
 
         public void WriteLine(String line)
         {
+            Console.WriteLine(line);
         }
 
         public AppenderType AppType

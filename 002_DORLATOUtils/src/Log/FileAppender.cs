@@ -79,18 +79,27 @@ namespace DORLATO.Utils.Log
 
         public void WriteLine(String line)
         {
-            _logBuffer.Add(line);
-
-            if (_threadWrite.ThreadState == ThreadState.Unstarted)
+            lock (_logBuffer)
             {
-                _threadWrite.Start();
-            }
+                _logBuffer.Add(line);
 
-            if (_threadWrite.ThreadState == ThreadState.Stopped)
-            {
-                _threadWrite = new Thread(new ThreadStart(AsyncWriterThread));
-                _threadWrite.Name = "ThreadWrite";
-                _threadWrite.Start();
+                // The writer thread holds the buffer until it is empty, so it takes every line
+                // added before then: a new one starts only for a line added to an empty buffer.
+                if (_logBuffer.Count > 1)
+                {
+                    return;
+                }
+
+                if (_threadWrite.ThreadState == ThreadState.Unstarted)
+                {
+                    _threadWrite.Start();
+                }
+                else
+                {
+                    _threadWrite = new Thread(new ThreadStart(AsyncWriterThread));
+                    _threadWrite.Name = "ThreadWrite";
+                    _threadWrite.Start();
+                }
             }
         }
 
@@ -130,28 +139,34 @@ namespace DORLATO.Utils.Log
 
         public void AddPostFile(object[] file)
         {
-            _filesBuffer.Add(file);
-
-            if (!_isInCloseTime)
+            lock (_filesBuffer)
             {
-                if (_threadPost.ThreadState == ThreadState.Unstarted)
-                    _threadPost.Start();
+                _filesBuffer.Add(file);
 
-                if (_threadPost.ThreadState == ThreadState.Stopped)
+                // As for the lines: the post thread takes every file added before it ends.
+                if (!_isInCloseTime && _filesBuffer.Count == 1)
                 {
-                    _threadPost = new Thread(new ThreadStart(AsyncPostThread));
-                    _threadPost.Name = "ThreadPost";
-                    _threadPost.Start();
+                    if (_threadPost.ThreadState == ThreadState.Unstarted)
+                        _threadPost.Start();
+                    else
+                    {
+                        _threadPost = new Thread(new ThreadStart(AsyncPostThread));
+                        _threadPost.Name = "ThreadPost";
+                        _threadPost.Start();
+                    }
                 }
             }
         }
 
         private void AsyncPostThread()
         {
-            while (_filesBuffer.Count > 0 && !_isInCloseTime)
+            lock (_filesBuffer)
             {
-                PostFile(_filesBuffer[0]);
-                _filesBuffer.RemoveAt(0);
+                while (_filesBuffer.Count > 0 && !_isInCloseTime)
+                {
+                    PostFile(_filesBuffer[0]);
+                    _filesBuffer.RemoveAt(0);
+                }
             }
         }
 

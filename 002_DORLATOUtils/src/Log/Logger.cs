@@ -27,7 +27,8 @@ namespace DORLATO.Utils.Log
 
         private static void ChangeLoggerConfig_WP()
         {
-            UseLocalConfigFileIfExists();
+            if (configFile == null)
+                UseLocalConfigFileIfExists();
             if (configFile != null)
             {
                 try
@@ -93,7 +94,7 @@ namespace DORLATO.Utils.Log
         {
             XElementAsyncResult result = (XElementAsyncResult)asynchronousResult;
 
-            if (result.XElement != null)
+            if (result != null && result.XElement != null)
             {
                 if (configFile != null)
                 {

@@ -74,8 +74,9 @@ namespace DORLATO.Utils.Parser
                         throw new ParsingException("Attribute not found " + attr);
                     }
                 }
-                // Move past the start tag so the loop below sees the content.
-                more = source.Read();
+                // Move past the start tag so the loop below sees the content; an empty element
+                // stays on its tag, as a full one stays on its end tag, for the parent to read past.
+                more = ret.IsEmptyElement || source.Read();
             }
             else
             {

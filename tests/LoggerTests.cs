@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using System.IO.IsolatedStorage;
+using System.Linq;
+using System.Threading;
+using System.Xml.Linq;
+using DORLATO.Utils.Log;
+using DORLATO.Utils.Network;
+using Xunit;
+using static DORLATO.Tests.Phone;
+
+namespace DORLATO.Tests
+{
+    /// <summary>
+    /// Logger builds its instance once per process: the saved config is read at its first use,
+    /// later configs come in as the library joins them. Run in the order of their names.
+    /// </summary>
+    [Collection("Phone")]
+    [TestCaseOrderer("DORLATO.Tests.ByName", "DORLATO.Tests")]
+    public class LoggerTests
+    {
+        private readonly PhoneFixture m_Phone;
+
+        public LoggerTests(PhoneFixture phone)
+        {
+            m_Phone = phone;
+        }
+
+        private void Serve(string name, XElement config)
+        {
+            config.Save(Path.Combine(m_Phone.Folder, name));
+        }
+
+        private static StringWriter CaptureConsole()
+        {
+            StringWriter console = new StringWriter();
+            Console.SetOut(console);
+            return console;
+        }
+
+        [Fact]
+        public void Step1_LogsThroughTheSavedConfig()
+        {
+            StringWriter console = CaptureConsole();
+
+            Logger.Info("A.x", "one");
+            Logger.Debug("A.x", "two");
+            Logger.Info("B", "other");
+            Thread.Sleep(1100);
+            Logger.Error("A.x", "boom", new InvalidOperationException("bad"));
+
+            WaitFor(() => m_Phone.Received("one") != null);
+            string uploaded = m_Phone.Received("one");
+            Assert.Contains("two", uploaded);
+            Assert.DoesNotContain("boom", uploaded);
+            WaitFor(() => StoreFiles().Count(f => f.EndsWith(".log")) == 1);
+            Assert.True(Logger.GetInstance.IsDebugEnabled());
+            Assert.False(Logger.GetInstance.IsVerboseEnabled());
+
+            Logger.Close();
+            string open = ReadStoreFile(StoreFiles().Single(f => f.EndsWith(".log")));
+            Assert.Contains("boom System.InvalidOperationException: bad", open);
+            Assert.DoesNotContain("one", open);
+            string written = console.ToString();
+            Assert.Contains("one", written);
+            Assert.Contains("InvalidOperationException: bad", written);
+            Assert.DoesNotContain("two", written);
+            Assert.DoesNotContain("other", written);
+        }
+
+        [Fact]
+        public void Step2_SendsTheResidualLogsOfAnEarlierSession()
+        {
+            using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
+            using (StreamWriter writer = new StreamWriter(store.OpenFile("Log_1_old.app.earlier.log", FileMode.Create)))
+                writer.WriteLine("left over");
+            Serve("residual.xml", new XElement("log", FileAppender("INFO", "R", 5, m_Phone.Server.Url + "upload")));
+
+            HttpUtils.downloadFile(m_Phone.Server.Url + "residual.xml", Logger.AssignConfigFile);
+
+            WaitFor(() => m_Phone.Received("left over") != null);
+            WaitFor(() => !StoreFiles().Contains("Log_1_old.app.earlier.log"));
+        }
+
+        [Fact]
+        public void Step3_GetsTheConfigFromTheUrl()
+        {
+            XElement served = new XElement("log", Appender("console", "WARN", ""));
+            Serve("url.xml", served);
+
+            Logger.GetConfigFileFromUrl(m_Phone.Server.Url + "url.xml");
+
+            WaitFor(() => ((XElement)IsolatedStorageSettings.ApplicationSettings["log.xml"]).Value == served.Value);
+            Assert.True(Logger.GetInstance.IsWarnEnabled());
+            Assert.False(Logger.GetInstance.IsInfoEnabled());
+        }
+
+        [Fact]
+        public void Step4_KeepsTheLoggerOnAMalformedUrl()
+        {
+            ILogger before = Logger.GetInstance;
+
+            HttpUtils.downloadFile("not a url", Logger.AssignConfigFile);
+
+            Assert.Same(before, Logger.GetInstance);
+        }
+
+        [Fact]
+        public void Step5_FallsBackToTheConsoleOnAnUnusableConfig()
+        {
+            Serve("bad.xml", new XElement("log", new XElement("appender", new XElement("type", "printer"))));
+            StringWriter console = CaptureConsole();
+
+            HttpUtils.downloadFile(m_Phone.Server.Url + "bad.xml", Logger.AssignConfigFile);
+
+            WaitFor(() => Logger.GetInstance.IsVerboseEnabled());
+            Logger.Verbose("Z", "every level");
+            Assert.Contains("VERBOSE Z every level", console.ToString());
+        }
+    }
+}
