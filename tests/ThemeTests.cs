@@ -93,7 +93,12 @@ namespace DORLATO.Tests
                 Assert.Equal(0.0, Named<Border>(toast, "ToastBorder").Opacity);
                 toast.ApplyRotation(90);
                 Assert.Equal(90, ((CompositeTransform)Named<Border>(toast, "ToastBorder").RenderTransform).Rotation);
+                raised.Clear();
+                toast.ShowThirdButtons("T", "M", "A", null, null, null, "C", (s, e) => raised.Add("C2"));
             });
+            OnUi(() => Named<Button>(toast, "ThirdButton").SimulateTap());
+            OnUi(() => toast.Hide());
+            OnUi(() => Assert.Equal(new[] { "shown", "hidden", "C2", "hidden" }, raised));
         }
 
         [Fact]
@@ -120,7 +125,15 @@ namespace DORLATO.Tests
                 Named<Button>(toast, "CenterButton").SimulateTap();
                 Assert.Equal(0, taps);
             });
-            OnUi(() => Assert.Equal(1, taps));
+            int laterTaps = 0;
+            OnUi(() =>
+            {
+                Assert.Equal(1, taps);
+                toast.ShowOneButton("T", "M", "Cancel", (s, e) => laterTaps++);
+            });
+            OnUi(() => Named<Button>(toast, "CenterButton").SimulateTap());
+            OnUi(() => toast.Hide());
+            OnUi(() => Assert.Equal(new[] { 1, 1 }, new[] { taps, laterTaps }));
         }
 
         [Fact]

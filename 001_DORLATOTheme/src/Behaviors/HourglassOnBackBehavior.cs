@@ -85,8 +85,8 @@ namespace DORLATO.Theme.Behaviors
         /// </summary>
         void AssociatedObject_Navigating(object sender, NavigatingCancelEventArgs e)
         {
-            // Forward navigations leave the hourglass collapsed.
-            if (e.NavigationMode == NavigationMode.Back)
+            // Forward navigations leave the hourglass collapsed, as does a page without a grid.
+            if (e.NavigationMode == NavigationMode.Back && m_Hourglass != null)
             {
                 m_Hourglass.Visibility = Visibility.Visible;
             }

@@ -12,6 +12,8 @@ namespace DORLATO.Theme.Layouts
 
         public override void OnApplyTemplate()
         {
+            base.OnApplyTemplate();
+
             // Null until the template is applied, or when the template has no ScrollViewer part;
             // the offsets then read 0 and scroll requests are ignored.
             m_ScrollViewer = GetTemplateChild("ScrollViewer") as ScrollViewer;

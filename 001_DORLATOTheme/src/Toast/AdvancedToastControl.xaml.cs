@@ -105,6 +105,13 @@ namespace DORLATO.Theme.Toast
             this.SecondButtonContent = SecondButtonContent;
             this.ThirdButtonContent = ThirdButtonContent;
 
+            // Replaces the callbacks of an earlier call, so a press raises this call's one only.
+            this.FirstButtonClick -= this.firstButtonCallback;
+            this.SecondButtonClick -= this.secondButtonCallback;
+            this.ThirdButtonClick -= this.thirdButtonCallback;
+            this.firstButtonCallback = FirstButtonCallback;
+            this.secondButtonCallback = SecondButtonCallback;
+            this.thirdButtonCallback = ThirdButtonCallback;
             this.FirstButtonClick += FirstButtonCallback;
             this.SecondButtonClick += SecondButtonCallback;
             this.ThirdButtonClick += ThirdButtonCallback;
@@ -170,11 +177,15 @@ namespace DORLATO.Theme.Toast
             if (HideAnimationCompleted != null)
                 HideAnimationCompleted(this, new EventArgs());
 
-            if (onHideCompleted != null)
-                onHideCompleted(this, new EventArgs());
+            // Taken once: a later Hide without a press raises no button's event.
+            EventHandler pressed = onHideCompleted;
+            onHideCompleted = null;
+            if (pressed != null)
+                pressed(this, new EventArgs());
         }
 
         EventHandler onHideCompleted;
+        EventHandler firstButtonCallback, secondButtonCallback, thirdButtonCallback;
 
         /// <summary>
         /// Each button stores its own event as the pending handler. If several are pressed before

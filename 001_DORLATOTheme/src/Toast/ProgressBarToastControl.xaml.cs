@@ -62,6 +62,9 @@ namespace DORLATO.Theme.Toast
         {
             this.CenterButtonContent = ButtonContent;
 
+            // Replaces the callback of an earlier call, so a click raises this call's one only.
+            this.CenterButtonClick -= this.centerButtonCallback;
+            this.centerButtonCallback = ButtonCallback;
             this.CenterButtonClick += ButtonCallback;
 
             this.Show(Title, Message);
@@ -147,11 +150,15 @@ namespace DORLATO.Theme.Toast
             if (HideAnimationCompleted != null)
                 HideAnimationCompleted(this, new EventArgs());
 
-            if (onHideCompleted != null)
-                onHideCompleted(this, new EventArgs());
+            // Taken once: a later Hide without a click raises no CenterButtonClick.
+            EventHandler clicked = onHideCompleted;
+            onHideCompleted = null;
+            if (clicked != null)
+                clicked(this, new EventArgs());
         }
 
         EventHandler onHideCompleted;
+        EventHandler centerButtonCallback;
 
         /// <summary>
         /// The click is not raised here. The handler is stored and raised by HideCallback once the
