@@ -43,7 +43,6 @@ namespace DORLATO.Example
 
             Logger.Info(TAG, "first entry");
             Logger.Debug(TAG, "second entry");
-            Thread.Sleep(1100);
             Logger.Warn(TAG, "third entry, in a new file");
             Logger.Close();
             Console.WriteLine("Logger closed: the third entry's file stays in the store until the next start");

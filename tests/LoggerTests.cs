@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.IO.IsolatedStorage;
 using System.Linq;
@@ -42,12 +43,22 @@ namespace DORLATO.Tests
         public void Step1_LogsThroughTheSavedConfig()
         {
             StringWriter console = CaptureConsole();
-
-            Logger.Info("A.x", "one");
-            Logger.Debug("A.x", "two");
-            Logger.Info("B", "other");
-            Thread.Sleep(1100);
-            Logger.Error("A.x", "boom", new InvalidOperationException("bad"));
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            // Dates with dots, and two rollovers in one second.
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Logger.Info("A.x", "one");
+                Logger.Debug("A.x", "two");
+                Logger.Info("B", "other");
+                Logger.Debug("A.x", "three");
+                Logger.Debug("A.x", "four");
+                Logger.Error("A.x", "boom", new InvalidOperationException("bad"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
 
             WaitFor(() => m_Phone.Received("one") != null);
             string uploaded = m_Phone.Received("one");
@@ -72,14 +83,19 @@ namespace DORLATO.Tests
         public void Step2_SendsTheResidualLogsOfAnEarlierSession()
         {
             using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
-            using (StreamWriter writer = new StreamWriter(store.OpenFile("Log_1_old.app.earlier.log", FileMode.Create)))
-                writer.WriteLine("left over");
+            {
+                using (StreamWriter writer = new StreamWriter(store.OpenFile("Log_1_old.app.earlier.log", FileMode.Create)))
+                    writer.WriteLine("left over");
+                store.CreateFile("notes.log").Dispose();
+            }
             Serve("residual.xml", new XElement("log", FileAppender("INFO", "R", 5, m_Phone.Server.Url + "upload")));
 
             HttpUtils.downloadFile(m_Phone.Server.Url + "residual.xml", Logger.AssignConfigFile);
 
             WaitFor(() => m_Phone.Received("left over") != null);
+            WaitFor(() => m_Phone.Received("boom") != null);
             WaitFor(() => !StoreFiles().Contains("Log_1_old.app.earlier.log"));
+            Logger.Close();
         }
 
         [Fact]
@@ -116,6 +132,35 @@ namespace DORLATO.Tests
             WaitFor(() => Logger.GetInstance.IsVerboseEnabled());
             Logger.Verbose("Z", "every level");
             Assert.Contains("VERBOSE Z every level", console.ToString());
+        }
+
+        [Fact]
+        public void Step6_KeepsTheLinesOfSeveralThreadsAndTheFilesItCannotSend()
+        {
+            using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
+            using (StreamWriter writer = new StreamWriter(store.OpenFile("Log_1_unsent.app.earlier.log", FileMode.Create)))
+                writer.WriteLine("unsent");
+            LogServer.LogServer stopped = new LogServer.LogServer(0, m_Phone.Folder);
+            stopped.Stop();
+            Serve("threads.xml", new XElement("log", FileAppender("DEBUG", "T", 1000, stopped.Url + "upload")));
+            ILogger before = Logger.GetInstance;
+            HttpUtils.downloadFile(m_Phone.Server.Url + "threads.xml", Logger.AssignConfigFile);
+            WaitFor(() => Logger.GetInstance != before);
+
+            Thread[] threads = Enumerable.Range(0, 4).Select(i => new Thread(() =>
+            {
+                for (int n = 0; n < 250; n++)
+                    Logger.Debug("T", "line");
+            })).ToArray();
+            foreach (Thread thread in threads)
+                thread.Start();
+            foreach (Thread thread in threads)
+                thread.Join();
+            Logger.Close();
+
+            string written = ReadStoreFile(StoreFiles().Single(f => f.StartsWith("Log_208") && f.EndsWith(".log")));
+            Assert.Equal(1000, written.Split('\n').Count(line => line.EndsWith(" DEBUG T line")));
+            Assert.Equal("unsent\n", ReadStoreFile("Log_1_unsent.app.earlier.log"));
         }
     }
 }

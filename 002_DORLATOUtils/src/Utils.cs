@@ -68,7 +68,9 @@ namespace DORLATO.Utils
         public static string XMLReader2StringDbg(XmlReader reader)
         {
             StringBuilder ret = new StringBuilder();
-            while (reader.Read())
+            // ReadOuterXml moves on to the next node itself
+            reader.Read();
+            while (reader.ReadState == ReadState.Interactive)
             {
                 ret.Append(reader.ReadOuterXml());
             }

@@ -1,18 +1,18 @@
 // Stand-in for the app's log server, not the real one: a small HTTP server on 127.0.0.1. GET /NAME
-// serves the file NAME of its folder (a log config, say); a POST of a log upload, in the body that
-// HttpUtils.uploadFile writes, stores that content under its file name in the folder.
+// serves the file NAME of its folder (a log config, say); a multipart/form-data POST of a log
+// upload stores its file part under its file name in the folder.
 using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
 using System.Threading;
+using Microsoft.AspNetCore.WebUtilities;
+using Microsoft.Net.Http.Headers;
 
 namespace LogServer
 {
     public class LogServer
     {
-        private const string Trailer = "  ---myBoundary\n";
         private readonly HttpListener m_Listener = new HttpListener();
         private readonly string m_Folder;
 
@@ -88,28 +88,27 @@ namespace LogServer
         }
 
         /// <summary>
-        /// The body: a "---myBoundary" line, a filename="NAME" line, blank lines, the content,
-        /// then the trailer.
+        /// Stores the body's first part, which names its file, read by ASP.NET Core's multipart
+        /// reader; 400 for a body that isn't such a multipart/form-data upload.
         /// </summary>
         private int Store(HttpListenerRequest request)
         {
-            MemoryStream body = new MemoryStream();
-            request.InputStream.CopyTo(body);
-            byte[] bytes = body.ToArray();
-            string text = Encoding.UTF8.GetString(bytes);
-            const string FileNameStart = "filename=\"";
-            int nameStart = text.IndexOf(FileNameStart);
-            int nameEnd = nameStart < 0 ? -1 : text.IndexOf("\"\n", nameStart + FileNameStart.Length);
-            if (nameEnd < 0 || !text.EndsWith(Trailer))
-                return 400;
-            string fileName = Path.GetFileName(text.Substring(nameStart + FileNameStart.Length, nameEnd - nameStart - FileNameStart.Length));
-            int contentStart = Encoding.UTF8.GetByteCount(text.Substring(0, nameEnd)) + "\"\n\n\n".Length;
-            int contentLength = bytes.Length - Trailer.Length - contentStart;
-            if (contentLength < 0)
-                return 400;
-            using (FileStream file = File.Create(Path.Combine(m_Folder, fileName)))
+            try
             {
-                file.Write(bytes, contentStart, contentLength);
+                string boundary = HeaderUtilities.RemoveQuotes(MediaTypeHeaderValue.Parse(request.ContentType).Boundary).Value;
+                // Read here first, so that the reader's async calls complete at once
+                MemoryStream body = new MemoryStream();
+                request.InputStream.CopyTo(body);
+                body.Position = 0;
+                MultipartSection part = new MultipartReader(boundary, body).ReadNextSectionAsync().Result;
+                string fileName = Path.GetFileName(HeaderUtilities.RemoveQuotes(ContentDispositionHeaderValue.Parse(part.ContentDisposition).FileName).Value);
+                MemoryStream content = new MemoryStream();
+                part.Body.CopyTo(content);
+                File.WriteAllBytes(Path.Combine(m_Folder, fileName), content.ToArray());
+            }
+            catch (Exception)
+            {
+                return 400;
             }
             return 200;
         }

@@ -18,6 +18,8 @@ namespace DORLATO.Utils.Log
         private int _line;
         private int _countLines;
         private String _fileName;
+        private String _timestamp;
+        private int _sameSecondFiles;
         private String _fileFormat;
         private Boolean _sendResidualLogs;
         private String _sessionId;
@@ -71,7 +73,13 @@ namespace DORLATO.Utils.Log
 
         private void convertFileFormat()
         {
-            _fileName = _fileFormat.Replace("TIMESTAMP",DateTime.Now.ToString().Replace("/", "-").Replace("\\", "-").Replace(" ", "_").Replace(":", "-"));
+            // Without dots, which split the name of a residual file
+            String timestamp = DateTime.Now.ToString().Replace("/", "-").Replace("\\", "-").Replace(" ", "_").Replace(":", "-").Replace(".", "-");
+            // A file opened in the second of the one before is counted, as that one may still wait
+            // in the store for its upload
+            _sameSecondFiles = timestamp == _timestamp ? _sameSecondFiles + 1 : 0;
+            _timestamp = timestamp;
+            _fileName = _fileFormat.Replace("TIMESTAMP", _sameSecondFiles == 0 ? timestamp : timestamp + "-" + _sameSecondFiles);
             string repl = "." + _name + "." + _sessionId + ".log";
             _fileName = _fileName.Replace(".log", repl);
             _fileName = _fileName.Replace("IMSI", DeviceHelper.GetIMSI());
@@ -130,6 +138,7 @@ namespace DORLATO.Utils.Log
                             isfData = IsolatedStorageFile.GetUserStoreForApplication();
                             _writer = new StreamWriter(isfData.OpenFile(_fileName, FileMode.CreateNew, FileAccess.Write));
                             _writer.Flush();
+                            isfData.Dispose();
                         }
                     }
                 }
@@ -228,7 +237,8 @@ namespace DORLATO.Utils.Log
 
                 foreach (String fileName in fileNames)
                 {
-                    if (fileName.EndsWith(".log"))
+                    // The name holds at least the three dots that this appender puts in it
+                    if (fileName.EndsWith(".log") && fileName.Split('.').Length > 3)
                     {
                         //NOTA: I remove the begin of the name up to the first point on one side and the .log on the other side
                         int indexBegin = fileName.IndexOf(".")+1;
@@ -297,11 +307,16 @@ namespace DORLATO.Utils.Log
             lock (_LockFile)
             {
                 StringAsyncResult stringAsyncResult = (StringAsyncResult)asynchronousResult;
+                // A failed upload leaves its file in the store, for the next start to send
+                if (stringAsyncResult == null)
+                    return;
                 string fileName = stringAsyncResult.FileName;
 
-                isfData = IsolatedStorageFile.GetUserStoreForApplication();
-                isfData.DeleteFile(fileName);
-                isfData.Dispose();
+                // Its own store: the writer thread uses isfData meanwhile
+                using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
+                {
+                    store.DeleteFile(fileName);
+                }
             }
         }
 

@@ -77,6 +77,8 @@ namespace DORLATO.Utils.Log
         {
             try
             {
+                // A thread starts once, so each call takes a new one
+                t = new Thread(DownloadFile);
                 t.Name = "Thread GetFile";
                 t.Start(url);
             }
@@ -94,20 +96,24 @@ namespace DORLATO.Utils.Log
         {
             XElementAsyncResult result = (XElementAsyncResult)asynchronousResult;
 
-            if (result != null && result.XElement != null)
+            // Under the lock of GetInstance, which reads and builds the same instance
+            lock (_LockLog)
             {
-                if (configFile != null)
+                if (result != null && result.XElement != null)
                 {
-                    if (result.XElement.Value != configFile.Value)
+                    if (configFile != null)
+                    {
+                        if (!XNode.DeepEquals(result.XElement, configFile))
+                        {
+                            configFile = result.XElement;
+                            ChangeLoggerConfig();
+                        }
+                    }
+                    else
                     {
                         configFile = result.XElement;
                         ChangeLoggerConfig();
                     }
-                }
-                else
-                {
-                    configFile = result.XElement;
-                    ChangeLoggerConfig();
                 }
             }
         }

@@ -10,8 +10,6 @@ namespace DORLATO.Utils.Network
 {
     public class HttpUtils
     {
-        static XElement xElement;
-
         public static void downloadFile(string url, AsyncCallback callback)
         {
             try 
@@ -33,24 +31,28 @@ namespace DORLATO.Utils.Network
 
         public static void GetDownloadResponseCallback(IAsyncResult asynchronousResult)
         {
+            AsyncCallback callback = null;
             try
             {
                 if (asynchronousResult.AsyncState is object[])
                 {
                     object[] request_callback = (object[])asynchronousResult.AsyncState;
                     HttpWebRequest request = request_callback[0] as HttpWebRequest;
-                    AsyncCallback callback = request_callback[1] as AsyncCallback;
+                    callback = request_callback[1] as AsyncCallback;
 
                     HttpWebResponse response = (HttpWebResponse)request.EndGetResponse(asynchronousResult);
                     Stream output = response.GetResponseStream();
 
                     // Load all needed data to variable
-                    xElement = XElement.Load(output);
+                    XElement xElement = XElement.Load(output);
+                    response.Close();
 
                     // And simulate an IAsyncResult with this data
                     IAsyncResult result = new XElementAsyncResult(xElement);
-                    // Trigger initial callback
-                    callback(result);
+                    // Trigger initial callback; the catch below calls back only before this
+                    AsyncCallback loaded = callback;
+                    callback = null;
+                    loaded(result);
                 }
             }
             catch (Exception)
@@ -58,6 +60,9 @@ namespace DORLATO.Utils.Network
 #if DEBUG
                 System.Diagnostics.Debugger.Break();
 #endif
+                // A failed download calls back with null, as downloadFile does
+                if (callback != null)
+                    callback(null);
             }
         }
 
@@ -83,18 +88,21 @@ namespace DORLATO.Utils.Network
 #if DEBUG
                 System.Diagnostics.Debugger.Break();
 #endif
+                // A failed upload calls back with null
+                callback.Invoke(null);
             }
         }
 
         private static void GetUploadRequestStreamCallback(IAsyncResult asynchronousResult)
         {
+            AsyncCallback callback = null;
             try
             {
                 if (asynchronousResult.AsyncState is object[])
                 {
                     object[] request_callback = (object[])asynchronousResult.AsyncState;
                     HttpWebRequest request = request_callback[0] as HttpWebRequest;
-                    AsyncCallback callback = request_callback[1] as AsyncCallback;
+                    callback = request_callback[1] as AsyncCallback;
                     Stream stream = request_callback[2] as Stream;
                     string fileName = request_callback[3] as string;
 
@@ -105,14 +113,15 @@ namespace DORLATO.Utils.Network
 
                     Stream postDataStream = request.EndGetRequestStream(asynchronousResult);
 
-                    String multipartHeader = "---myBoundary\n" +
-                                             "filename=\"" + fileName + "\"\n" + "\n\n";
+                    // A delimiter is "--" and the boundary of the content type
+                    String multipartHeader = "-----myBoundary\r\n" +
+                                             "Content-Disposition: form-data; name=\"file\"; filename=\"" + fileName + "\"\r\n" + "\r\n";
 
                     byte[] partHeaderBytes = Encoding.UTF8.GetBytes(multipartHeader);
                     postDataStream.Write(partHeaderBytes, 0, partHeaderBytes.Length);
                     postDataStream.Write(bytes, 0, bytes.Length);
 
-                    String trailer = "  ---myBoundary\n";
+                    String trailer = "\r\n-----myBoundary--\r\n";
                     byte[] trailerBytes = Encoding.UTF8.GetBytes(trailer);
 
                     postDataStream.Write(trailerBytes, 0,trailerBytes.Length);
@@ -134,18 +143,21 @@ namespace DORLATO.Utils.Network
 #if DEBUG
                 System.Diagnostics.Debugger.Break();
 #endif
+                if (callback != null)
+                    callback(null);
             }
         }
 
         private static void GetUploadResponseCallback(IAsyncResult asynchronousResult)
         {
+            AsyncCallback callback = null;
             try
             {
                 if (asynchronousResult.AsyncState is object[])
                 {
                     object[] request_callback = (object[])asynchronousResult.AsyncState;
                     HttpWebRequest request = request_callback[0] as HttpWebRequest;
-                    AsyncCallback callback = request_callback[1] as AsyncCallback;
+                    callback = request_callback[1] as AsyncCallback;
                     string fileName = request_callback[2] as string;
                     HttpWebResponse response = (HttpWebResponse)request.EndGetResponse(asynchronousResult);
                     Stream streamResponse = response.GetResponseStream();
@@ -160,8 +172,10 @@ namespace DORLATO.Utils.Network
                     // Wrap the file name in a StringAsyncResult
                     StringAsyncResult stringAsyncResult = new StringAsyncResult(fileName);
 
-                    // Callback with the file name
-                    callback(stringAsyncResult);
+                    // Callback with the file name; the catch below calls back only before this
+                    AsyncCallback uploaded = callback;
+                    callback = null;
+                    uploaded(stringAsyncResult);
                 }
             }
             catch (Exception)
@@ -169,6 +183,8 @@ namespace DORLATO.Utils.Network
 #if DEBUG
                 System.Diagnostics.Debugger.Break();
 #endif
+                if (callback != null)
+                    callback(null);
             }
         }
     }
