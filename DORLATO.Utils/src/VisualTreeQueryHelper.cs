@@ -56,12 +56,7 @@ namespace DORLATO.Utils
             // Instance members take precedence over extension methods, so this call resolves to
             // FrameworkElement.FindName and does not recurse. Named elements that are not Controls
             // come back as null.
-            var foundElement = elementToFindFrom.FindName(controlName) as Control;
-            if (foundElement == null)
-            {
-                return null;
-            }
-            return foundElement;
+            return elementToFindFrom.FindName(controlName) as Control;
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Data;
 
-//[SPRINT#72]
 namespace DORLATO.Utils.Converters
 {
     public class BoolOpacityConverter : IValueConverter

@@ -136,7 +136,7 @@ namespace DORLATO.Utils.Device
 				rev = String.IsNullOrEmpty(rev)?DefaultRevision:rev;
                 versionSoft = String.IsNullOrEmpty(versionSoft) ? DefaultRevision : versionSoft;
                 return String.Format("H:{0} S:{1}", rev, versionSoft);
-			} catch (System.Exception ex) { //[Sprint#68 Bug 1015]
+			} catch (System.Exception ex) {
                 Logger.Error(TAG, "Impossible to retrieve the DeviceHardwareVersion/DeviceFirmwareVersion. Exception " + ex.Message);
                 // On an exception the bare default is returned, without the "H:… S:…" format.
                 return DefaultRevision;

@@ -35,7 +35,7 @@ namespace DORLATO.Utils.Log
         private List<String> _logBuffer;
         private List<object[]> _filesBuffer;
 
-        public FileAppender(String name, String url, int line, String fileFomat, Boolean sendResidualLogs, String sessionId)
+        public FileAppender(String name, String url, int line, String fileFormat, Boolean sendResidualLogs, String sessionId)
         {
             _threadWrite = new Thread(new ThreadStart(AsyncWriterThread));
             _threadPost = new Thread(new ThreadStart(AsyncPostThread));
@@ -46,7 +46,7 @@ namespace DORLATO.Utils.Log
             _appType = AppenderType.file;
             _url = url;
             _line = line;
-            _fileFormat = fileFomat;
+            _fileFormat = fileFormat;
             _name = name;
             _tag = "";
             _sendResidualLogs = sendResidualLogs;
@@ -202,14 +202,13 @@ namespace DORLATO.Utils.Log
                         }
                         streamCopy.Position = 0;
 
-                        Stream stream = streamCopy;
                         isfStream.Close();
 
-                        if (stream.Length > 0)
+                        if (streamCopy.Length > 0)
                         {
                             object[] file = new object[2];
                             file[0] = fileName;
-                            file[1] = stream;
+                            file[1] = streamCopy;
                             AddPostFile(file);
                         }
                         else
@@ -264,13 +263,12 @@ namespace DORLATO.Utils.Log
                             }
                             streamCopy.Position = 0;
 
-                            Stream stream = streamCopy;
                             isfStream.Close();
-                            if (stream.Length > 0)
+                            if (streamCopy.Length > 0)
                             {
                                 object[] file = new object[2];
                                 file[0] = fileName;
-                                file[1] = stream;
+                                file[1] = streamCopy;
                                 AddPostFile(file);
                             }
                             else

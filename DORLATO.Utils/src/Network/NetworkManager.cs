@@ -103,10 +103,9 @@ namespace DORLATO.Utils.Network
 
         private static bool IsMobileGSMConnected(NetworkInterfaceType nit)
         {
-            const int ID_CAP_NETWORKING = 145; //[SPRINT62 BUG 273]
-            // Only an interface type whose numeric value is exactly 145 counts as connected. All
-            // other values return false.
-            return ((int)nit == ID_CAP_NETWORKING); //[SPRINT62 BUG 273]
+            // Only GSM mobile broadband counts as connected. All other types, CDMA among them,
+            // return false.
+            return (nit == NetworkInterfaceType.MobileBroadbandGsm);
         }
 
         private static bool IsServerReachable(string testUrl)
