@@ -14,10 +14,10 @@ namespace DORLATO.Utils.Log
         /// <param name="tag">
         /// Represents the class.method hierarchy of the log entry. Also used by the systems in the configuration xml file to enable or disable logging.
         /// </param>
-        /// <param name="tr">
+        /// <param name="message">
         /// The message body of the log entry.
         /// </param>
-        void Verbose(string tag, string tr);
+        void Verbose(string tag, string message);
 
         /// <summary>
         /// Lets callers skip building costly messages when verbose entries would be dropped anyway.
@@ -30,10 +30,10 @@ namespace DORLATO.Utils.Log
         /// <param name="tag">
         /// Represents the class.method hierarchy of the log entry. Also used by the systems in the configuration xml file to enable or disable logging.
         /// </param>
-        /// <param name="tr">
+        /// <param name="message">
         /// The message body of the log entry.
         /// </param>
-        void Debug(string tag, string tr);
+        void Debug(string tag, string message);
 
         /// <summary>
         /// Lets callers skip building debug messages that the configured level would discard.
@@ -46,10 +46,10 @@ namespace DORLATO.Utils.Log
         /// <param name="tag">
         /// Represents the class.method hierarchy of the log entry. Also used by the systems in the configuration xml file to enable or disable logging.
         /// </param>
-        /// <param name="tr">
+        /// <param name="message">
         /// The message body of the log entry.
         /// </param>
-        void Info(string tag, string tr);
+        void Info(string tag, string message);
 
         /// <summary>
         /// Lets callers skip building info messages that the configured level would discard.
@@ -62,10 +62,10 @@ namespace DORLATO.Utils.Log
         /// <param name="tag">
         /// Represents the class.method hierarchy of the log entry. Also used by the systems in the configuration xml file to enable or disable logging.
         /// </param>
-        /// <param name="tr">
+        /// <param name="message">
         /// The message body of the log entry.
         /// </param>
-        void Warn(string tag, string tr);
+        void Warn(string tag, string message);
 
         /// <summary>
         /// Lets callers skip building warning messages that the configured level would discard.

@@ -23,7 +23,7 @@ namespace DORLATO.Utils.Log
         /// The lock parameter keeps track of the Locking for thread synchronization purpuses.
         /// </summary>
         private static object _LockLog = new object();
-        private static Thread t = new Thread(DownloadFile);
+        private static Thread _ThreadGetFile = new Thread(DownloadFile);
 
         private static void ChangeLoggerConfig_WP()
         {
@@ -78,9 +78,9 @@ namespace DORLATO.Utils.Log
             try
             {
                 // A thread starts once, so each call takes a new one
-                t = new Thread(DownloadFile);
-                t.Name = "Thread GetFile";
-                t.Start(url);
+                _ThreadGetFile = new Thread(DownloadFile);
+                _ThreadGetFile.Name = "Thread GetFile";
+                _ThreadGetFile.Start(url);
             }
             catch (Exception)
             {
@@ -185,13 +185,13 @@ namespace DORLATO.Utils.Log
         /// <param name="tag">
         /// TAG of the class that emits
         /// </param>
-        /// <param name="tr">
+        /// <param name="message">
         /// a warning message
         /// </param>
-        public static void Warn(string tag, string tr)
+        public static void Warn(string tag, string message)
         {
             if (!LoggerInst.IsInitializing)
-                GetInstance.Warn(tag, tr);
+                GetInstance.Warn(tag, message);
         }
 
         /// <summary>
@@ -200,13 +200,13 @@ namespace DORLATO.Utils.Log
         /// <param name="tag">
         /// TAG of the class that emits
         /// </param>
-        /// <param name="tr">
+        /// <param name="message">
         /// information message
         /// </param>
-        public static void Info(String tag, String tr)
+        public static void Info(String tag, String message)
         {
             if (!LoggerInst.IsInitializing)
-                GetInstance.Info(tag, tr);
+                GetInstance.Info(tag, message);
         }
 
         /// <summary>
@@ -215,13 +215,13 @@ namespace DORLATO.Utils.Log
         /// <param name="tag">
         /// TAG of the class that emits
         /// </param>
-        /// <param name="tr">
+        /// <param name="message">
         /// debug message
         /// </param>
-        public static void Debug(String tag, String tr)
+        public static void Debug(String tag, String message)
         {
             if (!LoggerInst.IsInitializing)
-                GetInstance.Debug(tag, tr);
+                GetInstance.Debug(tag, message);
         }
 
         /// <summary>
@@ -230,13 +230,13 @@ namespace DORLATO.Utils.Log
         /// <param name="tag">
         /// TAG of the class that emits
         /// </param> 
-        /// <param name="tr">
+        /// <param name="message">
         /// the verbose message
         /// </param>
-        public static void Verbose(String tag, String tr)
+        public static void Verbose(String tag, String message)
         {
             if (!LoggerInst.IsInitializing)
-                GetInstance.Verbose(tag, tr);
+                GetInstance.Verbose(tag, message);
         }
 
         /// <summary>
@@ -246,8 +246,7 @@ namespace DORLATO.Utils.Log
         /// <returns></returns>
         public static string Tag(object o)
         {
-            Type t = o.GetType();
-            return t.FullName;
+            return o.GetType().FullName;
         }
     }
 }

@@ -79,9 +79,9 @@ namespace DORLATO.Utils.Log
 
         #region ILogger Members
 
-        public void Verbose(string tag, string tr)
+        public void Verbose(string tag, string message)
         {
-            Write(LOG_LEVEL.VERBOSE, tag, tr);
+            Write(LOG_LEVEL.VERBOSE, tag, message);
         }
 
         public bool IsVerboseEnabled()
@@ -89,9 +89,9 @@ namespace DORLATO.Utils.Log
             return IsEnabled(LOG_LEVEL.VERBOSE);
         }
 
-        public void Debug(string tag, string tr)
+        public void Debug(string tag, string message)
         {
-            Write(LOG_LEVEL.DEBUG, tag, tr);
+            Write(LOG_LEVEL.DEBUG, tag, message);
         }
 
         public bool IsDebugEnabled()
@@ -99,9 +99,9 @@ namespace DORLATO.Utils.Log
             return IsEnabled(LOG_LEVEL.DEBUG);
         }
 
-        public void Info(string tag, string tr)
+        public void Info(string tag, string message)
         {
-            Write(LOG_LEVEL.INFO, tag, tr);
+            Write(LOG_LEVEL.INFO, tag, message);
         }
 
         public bool IsInfoEnabled()
@@ -109,9 +109,9 @@ namespace DORLATO.Utils.Log
             return IsEnabled(LOG_LEVEL.INFO);
         }
 
-        public void Warn(string tag, string tr)
+        public void Warn(string tag, string message)
         {
-            Write(LOG_LEVEL.WARN, tag, tr);
+            Write(LOG_LEVEL.WARN, tag, message);
         }
 
         public bool IsWarnEnabled()
