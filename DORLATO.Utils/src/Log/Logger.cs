@@ -23,7 +23,6 @@ namespace DORLATO.Utils.Log
         /// The lock parameter keeps track of the Locking for thread synchronization purpuses.
         /// </summary>
         private static object _LockLog = new object();
-        private static Thread _ThreadGetFile = new Thread(DownloadFile);
 
         private static void ChangeLoggerConfig_WP()
         {
@@ -78,9 +77,9 @@ namespace DORLATO.Utils.Log
             try
             {
                 // A thread starts once, so each call takes a new one
-                _ThreadGetFile = new Thread(DownloadFile);
-                _ThreadGetFile.Name = "Thread GetFile";
-                _ThreadGetFile.Start(url);
+                Thread threadGetFile = new Thread(DownloadFile);
+                threadGetFile.Name = "Thread GetFile";
+                threadGetFile.Start(url);
             }
             catch (Exception)
             {
